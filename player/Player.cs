@@ -58,8 +58,8 @@ public static class Player {
 
 	static string Decimal (float value) { return value.ToString("0.00", CultureInfo.InvariantCulture); }
 
-	// The scene, each shown Text as name=text and each shown Image by name, the hand's x, the item's
-	// tilt, each falling object's position, and whether the music plays.
+	// The scene, each shown Text as name=text and each shown Image by name, the hand's x, the item and
+	// its tilt, the item scroll's x, each falling object's position, and whether the music plays.
 	public static string Status () {
 		List<string> parts = new List<string> { Engine.Scene };
 		GameObject[] shown = Engine.Objects.Where(o => o.activeSelf).ToArray();
@@ -76,7 +76,10 @@ public static class Player {
 			parts.Add("hand=" + Decimal(hand.transform.position.x));
 		Broom broom = Find<Broom>();
 		if (broom != null)
-			parts.Add("tilt=" + Decimal(broom.transform.localEulerAngles.z));
+			parts.Add("item=" + broom.GetComponent<SpriteRenderer>().sprite.name + " tilt=" + Decimal(broom.transform.localEulerAngles.z));
+		ToggleGr scroll = Find<ToggleGr>();
+		if (scroll != null)
+			parts.Add("scroll=" + Decimal(scroll.transform.position.x));
 		foreach (GameObject o in shown.Where(o => o.GetComponent<Wall>() != null))
 			parts.Add(o.name + "(" + Decimal(o.transform.position.x) + "," + Decimal(o.transform.position.y) + ")");
 		if (GameObject.Find("BGMManager")?.GetComponent<AudioSource>().isPlaying == true)
@@ -94,13 +97,13 @@ public static class Player {
 		return gameObject;
 	}
 
-	static GameObject Label (string name, string text, float y) {
-		GameObject label = Make(name, 0, y);
+	static GameObject Label (string name, string text) {
+		GameObject label = Make(name);
 		label.AddComponent<Text>().text = text;
 		return label;
 	}
 
-	static GameObject Picture (string name, float x, float y) {
+	static GameObject Picture (string name, float x = 0, float y = 0) {
 		GameObject picture = Make(name, x, y);
 		picture.AddComponent<Image>();
 		return picture;
@@ -136,10 +139,10 @@ public static class Player {
 		item.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 		item.AddComponent<AudioSource>();
 		Broom broom = item.AddComponent<Broom>();
-		broom.TitleImg = Picture("TitleImg", 0, 2);
-		broom.TutoImg = Picture("TutoImg", 0, 0);
-		broom.ScoreText = Label("ScoreText", "0", 4);
-		broom.BestScoreText = Label("BestScoreText", "BEST:0", 4);
+		broom.TitleImg = Picture("TitleImg");
+		broom.TutoImg = Picture("TutoImg");
+		broom.ScoreText = Label("ScoreText", "0");
+		broom.BestScoreText = Label("BestScoreText", "BEST:0");
 		broom.Hand = hand;
 		broom.MainCamera = camera;
 		broom.AdmobMa = admob;
@@ -150,23 +153,23 @@ public static class Player {
 
 	static void BuildResult () {
 		GameObject scroll = Make("ItemScroll", 0, -1);
-		scroll.AddComponent<ToggleGr>().itemNameText = Label("ItemNameText", "", -2);
+		scroll.AddComponent<ToggleGr>().itemNameText = Label("ItemNameText", "");
 		for (int i = 0; i < ItemNames.Length; i++)
 			Make(ItemNames[i], i * 1.5f, -1).AddComponent<Item>().itemNum = i;
 
 		GameObject resultObj = Make("Result");
 		resultObj.AddComponent<AudioSource>();
 		Result result = resultObj.AddComponent<Result>();
-		result.ScoreText = Label("ScoreText", "", 3);
-		result.BestScoreText = Label("BestScoreText", "", 2.5f);
-		result.CoinText = Label("CoinText", "", 2);
-		result.UnlockBtn = Picture("UnlockBtn", 0, 0);
+		result.ScoreText = Label("ScoreText", "");
+		result.BestScoreText = Label("BestScoreText", "");
+		result.CoinText = Label("CoinText", "");
+		result.UnlockBtn = Picture("UnlockBtn");
 		result.UnlockBtn.AddComponent<Animator>();
-		result.UnlockNGText = Label("UnlockNGText", "NOT ENOUGH COINS", 0.5f);
+		result.UnlockNGText = Label("UnlockNGText", "NOT ENOUGH COINS");
 		result.UnlockNGText.GetComponent<Text>().enabled = false;
 		result.AdmobMa = Make("AdmobMa");
 		result.AdmobMa.AddComponent<AdmobManager>();
-		result.ModalPanel = Label("ModalPanel", "PLEASE REVIEW", 0);
+		result.ModalPanel = Label("ModalPanel", "PLEASE REVIEW");
 		result.ModalPanel.SetActive(false);
 		result.GetCoinBtn = Picture("GetCoinBtn", 1, -3);
 		result.GetCoinBtn.AddComponent<GetCoin>();
@@ -181,10 +184,10 @@ public static class Player {
 		GameObject unlockObj = Make("Unlock");
 		unlockObj.AddComponent<AudioSource>();
 		Unlock unlock = unlockObj.AddComponent<Unlock>();
-		unlock.GiftBox = Picture("GiftBox", 0, 0);
-		unlock.StartLabel = Label("StartLabel", "PUSH THE BOX", 2);
-		unlock.NewItemLabel = Label("NewItemLabel", "", 2);
-		unlock.RetryBtn = Picture("RetryBtn", 0, -3);
+		unlock.GiftBox = Picture("GiftBox");
+		unlock.StartLabel = Label("StartLabel", "PUSH THE BOX");
+		unlock.NewItemLabel = Label("NewItemLabel", "");
+		unlock.RetryBtn = Picture("RetryBtn");
 		unlock.RetryBtn.SetActive(false);
 		unlock.ConfettiPrefab = Engine.Template("Confetti");
 		unlock.ConfettiPrefab.AddComponent<SpriteRenderer>();

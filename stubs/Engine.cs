@@ -53,7 +53,7 @@ namespace UnityEngine {
 		}
 
 		public static void Frame () {
-			Each(false, b => { b.started = true; b.Call("Start"); });
+			StartNew();
 			Each(true, b => b.Call("FixedUpdate"));
 			Contacts();
 			Each(true, b => b.Call("Update"));
@@ -61,8 +61,15 @@ namespace UnityEngine {
 				if (routine.owner.gameObject.destroyed || routine.wake <= frame && !Advance(routine))
 					routines.Remove(routine);
 			frame++;
-			if (pending != null)
+			// A loaded scene starts at once, as Unity starts it before the scene is first shown.
+			if (pending != null) {
 				Load(pending);
+				StartNew();
+			}
+		}
+
+		static void StartNew () {
+			Each(false, b => { b.started = true; b.Call("Start"); });
 		}
 
 		static void Each (bool started, Action<MonoBehaviour> call) {

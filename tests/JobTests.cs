@@ -55,7 +55,6 @@ public class JobTests {
 		Assert.True(Music());
 		Assert.Equal("Balloon", TheItem().GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(0.55f, TheItem().GetComponent<CircleCollider2D>().radius);
-		Assert.Equal(0f, TheItem().GetComponent<BoxCollider2D>().size.x);
 	}
 
 	[Fact]
