@@ -96,6 +96,8 @@ public class Broom : MonoBehaviour {
 	}
 
 	void GameOver(){
+		if(isGameOver)
+			return;
 		isGameOver = true;
 		transform.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
 		GetComponent<Renderer> ().sortingOrder = 0;

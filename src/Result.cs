@@ -25,6 +25,7 @@ public class Result : MonoBehaviour {
 	public GameObject	CoinImg;
 	public AudioClip	coinSound;
 	int price = 250;
+	static bool	coinAddedFlag;
 
 
 	// Use this for initialization
@@ -45,16 +46,18 @@ public class Result : MonoBehaviour {
 		ScoreText.GetComponent<Text>().text = "SCORE:" + score;
         BestScoreText.GetComponent<Text>().text = "BEST:" + BestScore;
 
-		// A first-time player starts with 100 coins; the whole run score is added as coins, e.g.
-		// 100 + 40 = 140.
+		// A first-time player starts with 100 coins; the whole run score is added as coins once, e.g.
+		// 100 + 40 = 140, and not again on the way back from the unlock scene.
 		coin = PlayerPrefs.GetInt("COIN", 100);
-		coin += score;
+		if(!coinAddedFlag)
+			coin += score;
+		coinAddedFlag = false;
 		CoinText.GetComponent<Text>().text = "" + coin;
 		PlayerPrefs.SetInt("COIN", coin);
 		PlayerPrefs.Save();
 
 		//アイテム全解除処理
-		if(haveItemNum >= 15){
+		if(haveItemNum >= 14){
 			UnlockBtn.SetActive(false);
 			itemCompFlag = true;
 		}
@@ -140,6 +143,7 @@ public class Result : MonoBehaviour {
 			// Undoes the increment from Start, so a visit to the unlock scene does not move the ad
 			// schedule forward.
 			InsteNum--;
+			coinAddedFlag = true;
         	SceneManager.LoadScene("Unlock");
 		}else{
 			UnlockNGText.GetComponent<Text>().enabled = true;

@@ -169,6 +169,11 @@ public class JobTests {
 		Assert.True(Find("UnlockBtn").GetComponent<Animator>().GetBool("unlockBtnAnim"));
 		Player.Do("push Result TweetBtn");
 		Assert.NotNull(Find("ModalPanel"));
+
+		for (int i = 0; i < 14; i++)
+			PlayerPrefs.SetInt("ITEMLIST" + i, 1);
+		Open("Result");
+		Assert.Null(Find("UnlockBtn"));
 	}
 
 	[Fact]
@@ -221,8 +226,8 @@ public class JobTests {
 		Assert.True(Find("UnlockNGText").GetComponent<Text>().enabled);
 		Assert.Equal("Result", Engine.Scene);
 
-		PlayerPrefs.SetInt("COIN", 300);
-		Open("Result");
+		PlayerPrefs.SetInt("COIN", 295);
+		Open("Result", 5);
 		Player.Do("push Result UnlockButtonPush");
 		Player.Do("push Unlock GiftBoxPush");
 		Assert.Equal(50, PlayerPrefs.GetInt("COIN"));
@@ -238,6 +243,7 @@ public class JobTests {
 		Assert.Null(Find("Confetti(Clone)"));
 		Player.Do("push Unlock RetryBtnPush");
 		Assert.Equal("Result", Engine.Scene);
+		Assert.Equal("50", Text("CoinText"));
 	}
 
 	[Fact]
