@@ -72,16 +72,16 @@ public class Broom : MonoBehaviour {
 			// localEulerAngles.z runs 0 to 360, so below 180 is one lean direction. Sway grows
 			// with tilt: at 10 degrees with 0.05 acceleration it adds 0.55 degrees per step.
 			if(transform.localEulerAngles.z<180){
-				float ssz = transform.localEulerAngles.z;
+				float tilt = transform.localEulerAngles.z;
 
-				transform.Rotate (new Vector3 (0, 0, yureShoki+ssz*yureKasokudo));
+				transform.Rotate (new Vector3 (0, 0, yureShoki+tilt*yureKasokudo));
 				// Tipping past 90 degrees either way ends the round.
 				if(transform.localEulerAngles.z>90)
 					GameOver();
 			}else {
 				// Measures the tilt back from 360 so both sides use the same formula.
-				float ssz = 360-transform.localEulerAngles.z;
-				transform.Rotate (new Vector3 (0, 0, -(yureShoki+ssz*yureKasokudo)));
+				float tilt = 360-transform.localEulerAngles.z;
+				transform.Rotate (new Vector3 (0, 0, -(yureShoki+tilt*yureKasokudo)));
 				if(transform.localEulerAngles.z<270)
 					GameOver();
 				}
