@@ -6,9 +6,9 @@ using Xunit;
 // The game's statics live for the whole run, as in a Unity player, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests {
+public class GameTests {
 
-	static JobTests () { Player.Start(); }
+	static GameTests () { Player.Start(); }
 
 	// Sets every static a test relies on as a fresh install has it.
 	static void Reset () {
